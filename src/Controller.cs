@@ -761,7 +761,7 @@ public class Controller : MonoBehaviour {
 			}
 		
 			// The offset is taken only after the zoom ends, so tracking keeps the final framing.
-			camDiff = player.transform.position + Camera.main.transform.position;
+			camDiff = Camera.main.transform.position - player.transform.position;
 			tracking = true;
 		}
 
