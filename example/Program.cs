@@ -74,17 +74,23 @@ public static class Program
 		Console.WriteLine("screen: " + string.Join(", ", ui));
 		Console.WriteLine("run: " + (game.gameOver ? "over" : game.started ? "on" : "not started") + ", score " + game.score + ", power-up " + game.powerup
 			+ ", audio " + (AudioListener.pause ? "paused" : "on") + (game.BGM.isPlaying ? ", music playing" : "") + (game.failSFX.isPlaying ? ", fail sound played" : ""));
+		var hazards = game.deathPlatform.Select(d => d.transform.position).Where(d => d.y > -50);
 		var next = game.platform[(game.playerIsOn + 1) % game.platform.Length];
 		Console.WriteLine("player " + game.player.transform.position + ", next platform " + next.transform.position
-			+ (next.transform.GetChild(0).gameObject.active ? " showing the colour-change text" : ""));
+			+ (next.transform.GetChild(0).gameObject.active ? " showing the colour-change text" : "")
+			+ ", nearest hazard " + (hazards.Any() ? hazards.OrderBy(d => Distance(d, game.player.transform.position)).First().ToString() : "none"));
 		var camera = Camera.main;
 		Console.WriteLine("camera " + camera.transform.position + ", size " + camera.orthographicSize.ToString("F1", CultureInfo.InvariantCulture)
 			+ ", background " + camera.backgroundColor + ", plinth colour " + game.plinthColour);
 		var effects = Engine.Objects.Where(o => o.name.EndsWith("VFX(Clone)")).GroupBy(o => o.name).Select(g => g.Key + " x" + g.Count());
 		var trail = Engine.Objects.FirstOrDefault(o => o.name == "trail(Clone)");
+		var gems = Engine.Objects.Where(o => o.name == "gem(Clone)").Select(o => o.transform.position.ToString());
 		Console.WriteLine("effects: " + (effects.Any() ? string.Join(", ", effects) : "none")
-			+ ", trail: " + (trail == null ? "none" : trail.transform.parent == null ? "left behind at " + trail.transform.position : "behind the player"));
+			+ ", trail: " + (trail == null ? "none" : trail.transform.parent == null ? "left behind at " + trail.transform.position : "behind the player")
+			+ ", gems: " + (gems.Any() ? string.Join(", ", gems) : "none"));
 	}
+
+	static float Distance(Vector3 a, Vector3 b) => Math.Abs(a.x - b.x) + Math.Abs(a.z - b.z);
 
 	static bool Under(Transform transform, string name) => transform.parent != null && (transform.parent.gameObject.name == name || Under(transform.parent, name));
 
