@@ -10,9 +10,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class JobTests : IDisposable
 {
 	public JobTests() => PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+
+	public void Dispose() => File.Delete(PlayerPrefs.FilePath);
 
 	static Controller Game => Program.Game;
 
