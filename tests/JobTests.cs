@@ -39,17 +39,16 @@ public class JobTests : IDisposable
 
 	static void StartRun() => Play("tap 300 500", "wait 1.2");
 
-	/// <summary>The tap for a jump from one place to the next platform, read off the screen.</summary>
-	static string Side(Vector3 from, GameObject to) => to.transform.position.x > from.x + 1.5f ? "tap 800 500" : "tap 300 500";
+	/// <summary>Whether the platform lies further along x than the given place, as read off the screen.</summary>
+	static bool Right(Vector3 from, GameObject to) => to.transform.position.x > from.x + 1.5f;
+
+	static string Tap(bool right) => right ? "tap 800 500" : "tap 300 500";
 
 	static GameObject Platform(int ahead) => Game.platform[(Game.playerIsOn + ahead) % Game.platform.Length];
 
 	/// <summary>Taps the side where the next platform lies, or the other side.</summary>
-	static void Jump(bool wrongWay = false, string wait = "0.2")
-	{
-		var tap = Side(Game.player.transform.position, Platform(1));
-		Play(wrongWay ? (tap == "tap 800 500" ? "tap 300 500" : "tap 800 500") : tap, "wait " + wait);
-	}
+	static void Jump(bool wrongWay = false, string wait = "0.2") =>
+		Play(Tap(Right(Game.player.transform.position, Platform(1)) != wrongWay), "wait " + wait);
 
 	static void Jumps(int count)
 	{
@@ -113,7 +112,7 @@ public class JobTests : IDisposable
 
 		Game.collectibleCountdown = 1000;
 		for (int i = 0; i < 10; i++)
-			Play(Side(Game.player.transform.position, Platform(1)), Side(Platform(1).transform.position, Platform(2)), "wait 0.4");
+			Play(Tap(Right(Game.player.transform.position, Platform(1))), Tap(Right(Platform(1).transform.position, Platform(2))), "wait 0.4");
 		Assert.Equal(21, Game.score);
 		Assert.False(Game.gameOver);
 	}
