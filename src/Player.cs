@@ -37,7 +37,7 @@ public class Player : MonoBehaviour {
 		if ( other.tag == "Platform" ) {
 			onPlatform = false;
 			platformObject = other.gameObject;
-			((Platform)(other.gameObject.GetComponent( typeof(Platform) ) as Platform) ).safe = false;
+			((Platform)other.gameObject.GetComponent( typeof(Platform) )).safe = false;
 		}
 	}
 	public virtual void OnCollisionEnter2D ( Collision2D coll  ) {

@@ -25,7 +25,7 @@ public class PlinthColour : MonoBehaviour {
 	/// </summary>
 	public virtual void SetColour (  ) {
 		var col = ((Controller)UnityEngine.GameObject.Find( "Controller" ).GetComponent( typeof(Controller) )).plinthColour;
-		var renderer = ((Renderer)this.GetComponent( typeof(Renderer) ) as Renderer);
+		var renderer = (Renderer)this.GetComponent( typeof(Renderer) );
 		renderer.material.SetColor( "_Color" , Colours[col]  );
 		// The renderer needs a second material whose shader has the top, middle and bottom colour
 		// properties.
