@@ -661,7 +661,7 @@ public class Controller : MonoBehaviour {
 			//dropping platform 'behind' the player we already know if they got on it or not for jumping so can be dropped now
 
 			startTimeToDie = startTimeToDie - timeToDieDrop;
-			if ((startTimeToDie >= minTimeToDie) != true) {
+			if (startTimeToDie < minTimeToDie) {
 				startTimeToDie = minTimeToDie;
 			}
 			timeToDie = startTimeToDie;
@@ -844,7 +844,7 @@ public class Controller : MonoBehaviour {
 				// The next gem comes between collectibleMin and collectibleMax - 1 spawns later;
 				// the first one comes after 15 to 69 spawns.
 				collectibleCountdown = Random.Range (collectibleMin, collectibleMax);
-				var newGem = (GameObject)Instantiate (gem, newPlatform.transform, false);
+				Instantiate (gem, newPlatform.transform, false);
 				((Platform)newPlatform.GetComponent (typeof(Platform))).hasGem = true;
 			}
 		
@@ -1009,10 +1009,8 @@ public class Controller : MonoBehaviour {
 		}
 
 		public virtual void AudioToggle () {
-			bool tempTrue = true;
-			
 			//if audio is muted then unmute it otherwise mute it
-			if ((AudioListener.pause == tempTrue)) {
+			if (AudioListener.pause) {
 				AudioListener.pause = false;
 				mute = 0;
 				PlayerPrefs.SetInt ("mute", 0);
