@@ -699,28 +699,28 @@ public class Controller : MonoBehaviour {
 				playerIsOn = 0;
 			}
 		
-			var newPlatform = fallingPlatForm;
+			var droppingPlatform = fallingPlatForm;
 			// The platform first sinks 1.5 units over timeToDie, giving the warning period before
 			// it falls away.
-			iTween.MoveTo (newPlatform, iTween.Hash ("y", newPlatform.transform.position.y - 1.5f, "time", timeToDie, "easetype", iTween.EaseType.linear));
+			iTween.MoveTo (droppingPlatform, iTween.Hash ("y", droppingPlatform.transform.position.y - 1.5f, "time", timeToDie, "easetype", iTween.EaseType.linear));
 			yield return new WaitForSeconds (timeToDie);
 		
 			//if platform they were just on was not safe, then game over
-			if (!(((Platform)newPlatform.GetComponent (typeof(Platform))).safe) && !gameOver) {
+			if (!(((Platform)droppingPlatform.GetComponent (typeof(Platform))).safe) && !gameOver) {
 				gameOver = true;
 				StartCoroutine (GameOverFall ());
 			}
 		
 			//then drop out and destroy it
-			iTween.MoveTo (newPlatform, iTween.Hash ("y", newPlatform.transform.position.y - 15, "time", 0.5f, "easetype", iTween.EaseType.linear));
+			iTween.MoveTo (droppingPlatform, iTween.Hash ("y", droppingPlatform.transform.position.y - 15, "time", 0.5f, "easetype", iTween.EaseType.linear));
 			yield return new WaitForSeconds (0.5f);
 		
 			//turn it off and put it on top of the stack ready to spawn
-			if ((newPlatform.tag == "Platform")) {
-				newPlatform.transform.GetChild (0).gameObject.active = false;
+			if ((droppingPlatform.tag == "Platform")) {
+				droppingPlatform.transform.GetChild (0).gameObject.active = false;
 				// Moving the platform to the end of the parent keeps the child order in step with
 				// reuse. The colour text is cleared first, so a reused platform does not show it.
-				newPlatform.transform.SetSiblingIndex (31);
+				droppingPlatform.transform.SetSiblingIndex (31);
 			}
 		}
 
@@ -934,7 +934,7 @@ public class Controller : MonoBehaviour {
 
 		public virtual IEnumerator GameOverFall () {
 			//platform the player is standing on
-			var newPlatform = ((Player)player.GetComponent (typeof(Player))).currentlyOn;
+			var currentPlatform = ((Player)player.GetComponent (typeof(Player))).currentlyOn;
 		
 			//stop music and play fail sound
 			BGM.Stop ();
@@ -945,7 +945,7 @@ public class Controller : MonoBehaviour {
 
 			//falling and tilt
 			iTween.MoveTo (player.gameObject, iTween.Hash ("y", player.transform.position.y - 30, "time", 1.5f, "easetype", iTween.EaseType.easeInSine));
-			iTween.MoveTo (newPlatform.gameObject, iTween.Hash ("y", newPlatform.transform.position.y - 30, "time", 1.5f, "easetype", iTween.EaseType.easeInSine));
+			iTween.MoveTo (currentPlatform.gameObject, iTween.Hash ("y", currentPlatform.transform.position.y - 30, "time", 1.5f, "easetype", iTween.EaseType.easeInSine));
 			iTween.RotateTo (player.gameObject, iTween.Hash ("y", -200, "time", 1, "easetype", iTween.EaseType.easeInSine));
 			iTween.RotateTo (player.gameObject, iTween.Hash ("x", -50, "time", 1, "easetype", iTween.EaseType.easeInSine));
 			tracking = false;
