@@ -212,13 +212,13 @@ public class Controller : MonoBehaviour {
 
 			//setsup your saved high score into the variable and also adjusts the UI text
 			bestScore = PlayerPrefs.GetInt ("bestScore");
-			// The first gem comes after 15 to 69 spawns, because the int Random.Range excludes 70.
 			bestScoreUI.text = "BEST: " + bestScore;
 
 			//gets your last saved muted state
 			mute = PlayerPrefs.GetInt ("mute");
 
 			//starts a random time for the first gem to spawn plus variable used to know when the game should attempt another time
+			// The first gem comes after 15 to 69 spawns, because the int Random.Range excludes 70.
 			collectibleCountdown = Random.Range (15, 70);
 
 			//if mute was 0, unmute game everything else, else mute it
@@ -380,9 +380,9 @@ public class Controller : MonoBehaviour {
 			//if the player was on the correct platform
 			if (correct) {
 				//player lands on platform
-				player.transform.position = new Vector3 (nextPlatform.transform.position.x, player.transform.position.y, player.transform.position.z);
 				// The player is snapped onto the platform centre on x and then on z, removing any
 				// drift left by the tween.
+				player.transform.position = new Vector3 (nextPlatform.transform.position.x, player.transform.position.y, player.transform.position.z);
 				player.transform.position = new Vector3 (player.transform.position.x, player.transform.position.y, nextPlatform.transform.position.z);
 			
 				//player is on platform
